@@ -1,0 +1,48 @@
+using System.Data;
+
+namespace AlbeTia
+{   
+    /// <summary>
+    /// oracle数据库
+    /// </summary>
+    class DBMSOracle : DBMSabstract
+    {
+        /// <summary>
+        /// Stub accessor: the connection string is ignored and no connection is created.
+        /// </summary>
+        public DBMSOracle(string constring) { }
+
+        public override void Open()
+        {
+
+        }
+        public override void Close()
+        {
+
+        }
+
+        public override void SetParmas(string proctext, object[] parmas)
+        {
+
+        }
+        public override string ExecProcedureSql(string proctext, object[] parmas)
+        {
+            // Returns null instead of a row count, so callers must handle null.
+            return null;
+        }
+        public override DataSet ExecProcedureSqlReturnDataSet(string tablename, string proctext, object[] parmas)
+        {
+            // Returns null instead of an empty DataSet.
+            return null;
+        }
+        public override void ExecSql(string sqlstring)
+        {
+           
+        }
+        public override DataSet ExecSqlReturnDataSet(string sqlstring)
+        {
+            // Returns null instead of an empty DataSet.
+            return null;
+        }
+    }
+}
