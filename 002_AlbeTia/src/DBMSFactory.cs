@@ -38,8 +38,8 @@ namespace AlbeTia
         /// </summary>
         public static DBMSFactory GetDbSingleFactory()
         {
-            // The created factory is never stored in _dbSingleFactory, so every call reads the XML
-            // files again and returns a new instance.
+            // The first call reads the XML files and keeps the factory in _dbSingleFactory; later
+            // calls return the kept one.
             if (null == _dbSingleFactory)
             {
                 DataSet ds = new DataSet();
@@ -50,7 +50,7 @@ namespace AlbeTia
                 // IndexOutOfRangeException.
                 string constr = ds.Tables[0].Rows[0]["constring"].ToString();
                 // The database type is always MsSqlServer, whatever the file contains.
-                return new DBMSFactory(constr, DBMSType.MsSqlServer);
+                return _dbSingleFactory = new DBMSFactory(constr, DBMSType.MsSqlServer);
             }
             else
             {

@@ -1,0 +1,23 @@
+using System.Data.SqlClient;
+using AlbeTia;
+using SqlServerStandIn;
+
+namespace Tests
+{
+    /// <summary>
+    /// Starts the SQL Server stand-in once for the test run, on the port of mydbconfig.xml.
+    /// </summary>
+    public static class StandIn
+    {
+        static StandIn()
+        {
+            string source = new SqlConnectionStringBuilder(DBMSFactory.GetDbSingleFactory().ConString).DataSource;
+            new SqlServer(int.Parse(source.Split(',')[1]), ":memory:", new string[0]).Start();
+        }
+
+        public static DBMSabstract GetDB()
+        {
+            return DBMSFactory.GetDbSingleFactory().GetDB();
+        }
+    }
+}
