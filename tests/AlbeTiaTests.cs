@@ -3,10 +3,10 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Xml.Linq;
-using Tests;
+using AlbeTia;
 using Xunit;
 
-namespace AlbeTia.Tests
+namespace Tests
 {
     public class AlbeTiaTests
     {

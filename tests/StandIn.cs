@@ -12,7 +12,7 @@ namespace Tests
         static StandIn()
         {
             string source = new SqlConnectionStringBuilder(DBMSFactory.GetDbSingleFactory().ConString).DataSource;
-            new SqlServer(int.Parse(source.Split(',')[1]), ":memory:", new string[0]).Start();
+            new SqlServer(int.Parse(source.Split(',')[1]), ":memory:", new[] { "dot_renyuan_yidong.sql" }).Start();
         }
 
         public static DBMSabstract GetDB()

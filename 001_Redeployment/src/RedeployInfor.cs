@@ -63,8 +63,7 @@ namespace Redeployment
 		}
 		
 		/// <summary>
-		/// Inverse of GetState() strings, but "取消状态" from CanelState is not listed, so it and any
-		/// unknown text fall back to Apply.
+		/// Inverse of GetState() strings; any unknown text falls back to Apply.
 		/// </summary>
 		public static StateType GetState(string typeString)
 		{
@@ -73,6 +72,7 @@ namespace Redeployment
 				case "申请":
 					return Redeployment.StateType.Apply;
 				case "取消":
+				case "取消状态":
 					return Redeployment.StateType.Cancel;
 				case "待审批":
 					return Redeployment.StateType.Wait;

@@ -70,8 +70,7 @@ namespace Redeployment
 						" where shenfenhao='"+Quote(rpInfo.ID.Trim())+"'";
 
 				case "delete":
-					// Unlike the other branches, the ID here is not trimmed.
-					return "delete from dot_renyuan_yidong where shenfenhao='"+Quote(this.rpInfo.ID)+"'";
+					return "delete from dot_renyuan_yidong where shenfenhao='"+Quote(this.rpInfo.ID.Trim())+"'";
 				default:
 					throw new Exception("数据库操作有误！");
 			}
