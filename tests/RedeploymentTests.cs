@@ -3,11 +3,14 @@ namespace Tests
 	using System;
 	using System.Data;
 	using System.Linq;
+	using AlbeTia;
 	using Redeployment;
 	using Xunit;
 
 	public class RedeploymentTests
 	{
+		readonly DBMSabstract db=StandIn.GetDB();
+
 		static RedeployInfor Request(string id,StateType stateType,bool isPass)
 		{
 			return new RedeployInfor(id,DateTime.Today,DateTime.Today,"一科","旧岗位","新岗位","O'Brien 的备注",stateType,isPass);
@@ -18,9 +21,9 @@ namespace Tests
 			RedeployFactory.GetRedeploy(kind,Request(id,stateType,isPass)).RedeployWorking();
 		}
 
-		static DataRow[] Rows(string id)
+		DataRow[] Rows(string id)
 		{
-			DataTable table=StandIn.GetDB().ExecSqlReturnDataSet("select * from dot_renyuan_yidong").Tables[0];
+			DataTable table=db.ExecSqlReturnDataSet("select * from dot_renyuan_yidong").Tables[0];
 			return table.Rows.Cast<DataRow>().Where(r=>(string)r["shenfenhao"]==id).ToArray();
 		}
 

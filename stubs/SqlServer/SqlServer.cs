@@ -132,7 +132,7 @@ namespace SqlServerStandIn
                     if (type == 0x03)
                         Call(request, w);
                     else
-                        Run(Encoding.Unicode.GetString(request.ReadBytes((int)request.BaseStream.Length)), null, w);
+                        Run(Encoding.Unicode.GetString(request.ReadBytes((int)(request.BaseStream.Length - request.BaseStream.Position))), null, w);
                 }
                 catch (Exception ex)
                 {
