@@ -171,9 +171,12 @@ namespace SqlServerStandIn
                     throw new NotSupportedException("The stand-in takes no parameter of type 0x" + type.ToString("X2") + ".");
                 parameters[parameter] = value;
             }
-            SqliteCommand find = new SqliteCommand("select body from procedures where name = @name", db);
-            find.Parameters.AddWithValue("@name", name);
-            object body = find.ExecuteScalar();
+            object body;
+            using (SqliteCommand find = new SqliteCommand("select body from procedures where name = @name", db))
+            {
+                find.Parameters.AddWithValue("@name", name);
+                body = find.ExecuteScalar();
+            }
             if (body == null)
                 throw new InvalidOperationException("Could not find stored procedure '" + name + "'.");
             Run((string)body, parameters, w);
