@@ -53,5 +53,17 @@ namespace Tests
             Assert.Throws<SqlException>(() => db.ExecSqlReturnDataSet("select * from no_such_table"));
             Assert.Throws<SqlException>(() => db.ExecProcedureSql("no_such_procedure", null));
         }
+
+        [Fact]
+        public void AFailedStatementOrQueryGivesItsConnectionBack()
+        {
+            DBMSFactory factory = DBMSFactory.GetDbSingleFactory();
+            // A pool of one connection: if a failed call keeps it, the next call times out.
+            string constring = factory.ConString + ";Max Pool Size=1;Connect Timeout=1";
+            Assert.Throws<SqlException>(() => factory.GetDB(constring, DBMSType.MsSqlServer).ExecSql("insert into no_such_table values (1)"));
+            factory.GetDB(constring, DBMSType.MsSqlServer).ExecSql("select 1");
+            Assert.Throws<SqlException>(() => factory.GetDB(constring, DBMSType.MsSqlServer).ExecSqlReturnDataSet("select * from no_such_table"));
+            factory.GetDB(constring, DBMSType.MsSqlServer).ExecSql("select 1");
+        }
     }
 }

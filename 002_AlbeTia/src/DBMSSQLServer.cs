@@ -114,24 +114,38 @@ namespace AlbeTia
         /// </summary>
         public override void ExecSql(string sqlstring)
         {
-            // Without a try, a failing statement leaves the connection open.
+            // The finally closes the connection even when the statement fails.
             cmd = new SqlCommand(sqlstring, conn);
-            Open();
-            cmd.ExecuteNonQuery();
-            Close();
+            try
+            {
+                Open();
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                Close();
+            }
         }
         /// <summary>
         /// 执行Sql语句并返回内存表
         /// </summary>
         public override DataSet ExecSqlReturnDataSet(string sqlstring)
         {
-            SqlDataAdapter da = new SqlDataAdapter(sqlstring, conn);
-            DataSet dataset = new DataSet();
-            Open();
-            // The result table is named "0"; it can also be reached as Tables[0].
-            da.Fill(dataset, "0");
-            Close();
-            return dataset;
+            using (SqlDataAdapter da = new SqlDataAdapter(sqlstring, conn))
+            {
+                DataSet dataset = new DataSet();
+                try
+                {
+                    Open();
+                    // The result table is named "0"; it can also be reached as Tables[0].
+                    da.Fill(dataset, "0");
+                }
+                finally
+                {
+                    Close();
+                }
+                return dataset;
+            }
 
         }
     }
