@@ -74,9 +74,8 @@ namespace AlbeTia
                 Close();
                 return Convert.ToString(result);
             }
-            catch (Exception ex)
+            catch
             {
-                string str = ex.Message;
                 // Closes the connection before rethrowing so a failed call does not leave it open;
                 // throw keeps the original stack trace.
                 Close();
@@ -88,25 +87,17 @@ namespace AlbeTia
         /// </summary>
         public override DataSet ExecProcedureSqlReturnDataSet(string tablename, string proctext, object[] parmas)
         {
-            try
+            SetParmas(proctext, parmas);
+            DataSet dataset = new DataSet();
+            // Fill opens and closes a closed connection by itself, so Open and Close are not
+            // called here.
+            using (SqlDataAdapter da = new SqlDataAdapter())
             {
-                SetParmas(proctext, parmas);
-                DataSet dataset = new DataSet();
-                // Fill opens and closes a closed connection by itself, so Open and Close are not
-                // called here.
-                using (SqlDataAdapter da = new SqlDataAdapter())
-                {
-                    da.SelectCommand = cmd;
-                    // Example: tablename "Users" gives dataset.Tables["Users"].
-                    da.Fill(dataset, tablename);
-                }
-                return dataset;
+                da.SelectCommand = cmd;
+                // Example: tablename "Users" gives dataset.Tables["Users"].
+                da.Fill(dataset, tablename);
             }
-            catch (Exception ex)
-            {
-                string str = ex.Message;
-                throw;
-            }
+            return dataset;
 
         }
         /// <summary>
